@@ -1,0 +1,7 @@
+namespace Infra.Logging
+{
+    public static class LogGroups
+    {
+        public const string Network = "Network";
+    }
+}

@@ -1,0 +1,6 @@
+namespace Infra.Notification
+{
+    public interface ILocalNotificationsService
+    {
+    }
+}

@@ -1,0 +1,4 @@
+using Xunit;
+
+// The stand-ins keep static state (live behaviours, pending notifications, log level).
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
