@@ -39,7 +39,7 @@ namespace UnityEngine
         public float Evaluate(float time)
         {
             var part = Math.Clamp((time - _timeStart) / (_timeEnd - _timeStart), 0f, 1f);
-            return _valueStart + (_valueEnd - _valueStart) * part;
+            return _valueStart * (1 - part) + _valueEnd * part;
         }
     }
 
