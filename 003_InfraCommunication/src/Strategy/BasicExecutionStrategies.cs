@@ -30,9 +30,8 @@ namespace Infra.Communication.Strategy
         }
 
         /// <summary>
-        /// The catch is for AppException, not TException. The predicate receives the exception cast
-        /// with "as", so it gets null when the AppException is not a TException. Other exception
-        /// types always propagate.
+        /// Catches TException and hands it to the predicate. Other exception types always
+        /// propagate.
         /// </summary>
         public async Task<T> ReturnOnException<TException, T>(Func<Task<T>> funcOfTask, T value, Func<TException, bool> predicate = null) where TException : Exception
         {
@@ -40,10 +39,10 @@ namespace Infra.Communication.Strategy
             {
                 return await funcOfTask.Invoke();
             }
-            catch (AppException ex)
+            catch (TException ex)
             {
                 LogException(ex);
-                if (predicate == null || predicate(ex as TException))
+                if (predicate == null || predicate(ex))
                 {
                     return value;
                 }
@@ -147,8 +146,8 @@ namespace Infra.Communication.Strategy
         }
 
         /// <summary>
-        /// Unlike the overload without a result, every TException is swallowed and defVal returned
-        /// whatever the filter says. The filter only decides whether the exception gets logged.
+        /// Like the overload without a result: with a null filter every TException is swallowed,
+        /// logged and defVal returned. A filter that returns false rethrows the exception.
         /// </summary>
         public async Task<T> IgnoreException<TException, T>(Func<Task<T>> action, T defVal, Func<TException, bool> func = null) where TException : Exception
         {
@@ -158,11 +157,12 @@ namespace Infra.Communication.Strategy
             }
             catch (TException ex)
             {
-                if (func != null && func(ex))
+                if (func == null || func(ex))
                 {
                     LogException(ex);
+                    return defVal;
                 }
-                return defVal;
+                throw;
             }
         }
 

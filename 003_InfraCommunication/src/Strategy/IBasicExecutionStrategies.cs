@@ -5,8 +5,7 @@ using Core;
 namespace Infra.Communication.Strategy
 {
     /// <summary>
-    /// The contract implemented by BasicExecutionStrategies. The two-argument ReturnOnException
-    /// still catches AppException, and the TException type only shapes the predicate.
+    /// The contract implemented by BasicExecutionStrategies.
     /// </summary>
     public interface IBasicExecutionStrategies
     {
@@ -21,7 +20,7 @@ namespace Infra.Communication.Strategy
         /// </summary>
         Task IgnoreCancellation(Func<Task> action);
         /// <summary>
-        /// Always returns defVal on TException; the filter only controls logging.
+        /// Returns defVal on TException unless the filter says no, in which case it rethrows.
         /// </summary>
         Task<T> IgnoreException<TException, T>(Func<Task<T>> action, T defVal, Func<TException, bool> func = null) where TException : Exception;
         Task IgnoreException<TException>(Func<Task> action, Func<TException, bool> func = null) where TException : Exception;
