@@ -64,7 +64,7 @@ public class CommunicationTests : IDisposable
         Assert.Equal((3, "m", 4, "r", 5, "i", "x"), (json.errorCode, json.errorMessage, user.resultCode, user.result, auth.code, auth.incidentId, auth.message));
 
         var bytes = formatter.Serialize(new UniformRequest().WithSessionToken("t"));
-        Assert.Equal("{\"Fields\":{\"sessionToken\":\"t\"}}", Encoding.Unicode.GetString(bytes));
+        Assert.Equal(Encoding.UTF8.GetBytes("{\"Fields\":{\"sessionToken\":\"t\"}}"), bytes);
     }
 
     [Fact]

@@ -24,13 +24,12 @@ namespace Infra.Communication
         }
 
         /// <summary>
-        /// Encodes with Encoding.Unicode, so each character of the JSON text becomes two bytes in
-        /// UTF-16 little-endian, not UTF-8. For example "{}" becomes four bytes.
+        /// Encodes the JSON text as UTF-8, with no byte order mark. For example "{}" becomes two bytes.
         /// </summary>
         public byte[] Serialize(object dto)
         {
             var serialized = JsonConvert.SerializeObject(dto);
-            return Encoding.Unicode.GetBytes(serialized);
+            return Encoding.UTF8.GetBytes(serialized);
         }
     }
 }
