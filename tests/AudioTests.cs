@@ -74,6 +74,11 @@ public class AudioTests
         Assert.True(Source(Assert.Single(Players("MusicContainer"))).isPlaying);
         _manager.PlaySound(Click, playType: PlayType.IfNotPlaying);
         Assert.Single(Players("SfxContainer"));
+
+        Host.Frame(0.6f);
+        _manager.PlaySound(Click);
+        Host.Frame(0.6f);
+        Assert.Equal(AudioDataLoadState.Loaded, Assert.Single(Players("SfxContainer")).Clip.loadState);
     }
 
     [Fact]

@@ -58,10 +58,9 @@ namespace Infra.AudioManager
                 return;
             }
 
-            // If the clip fails to load but a source was already made, that source object stays
-            // with no clip and is never tracked.
+            // A source is made only for a loaded clip, so a missing clip leaves no untracked object.
             var soundClip = LoadAudioClip(soundInfo.Id);
-            var source = _audioContainer.GetSource(soundInfo.Type);
+            var source = soundClip == null ? null : _audioContainer.GetSource(soundInfo.Type);
 
             if (soundClip == null || source == null)
             {
@@ -262,8 +261,9 @@ namespace Infra.AudioManager
 
             var clip = sound.Player.Clip;
             UnityEngine.Object.Destroy(sound.Player.gameObject);
-            // The clip is unloaded even if another source with the same path still uses it.
-            Resources.UnloadAsset(clip);
+            // The clip is unloaded only when no other active sound still uses it.
+            if (_activeSounds.All(active => active.Player.Clip != clip))
+                Resources.UnloadAsset(clip);
         }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for Unity's audio and resource loading (AudioSource, AudioClip, Resources): plain state,
 // no sound. Resources.Load reads "<path>.wav" under Host.ResourcesPath and takes the clip's length
-// from the WAV header.
+// from the WAV header; it hands back the same clip for the same file until UnloadAsset unloads it.
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -32,24 +33,38 @@ namespace UnityEngine
         }
     }
 
+    public enum AudioDataLoadState
+    {
+        Unloaded,
+        Loaded
+    }
+
     public class AudioClip : Object
     {
         public float length { get; internal set; }
+        public AudioDataLoadState loadState { get; internal set; }
     }
 
     public static class Resources
     {
+        internal static readonly Dictionary<string, AudioClip> Clips = new Dictionary<string, AudioClip>();
+
         public static T Load<T>(string path) where T : Object
         {
             var file = Path.Combine(Host.ResourcesPath, path + ".wav");
             if (typeof(T) != typeof(AudioClip) || !File.Exists(file))
                 return null;
 
-            return new AudioClip { name = Path.GetFileName(path), length = WavLength(File.ReadAllBytes(file)) } as T;
+            if (!Clips.TryGetValue(file, out var clip))
+                Clips[file] = clip = new AudioClip { name = Path.GetFileName(path), length = WavLength(File.ReadAllBytes(file)) };
+            clip.loadState = AudioDataLoadState.Loaded;
+            return clip as T;
         }
 
         public static void UnloadAsset(Object assetToUnload)
         {
+            if (assetToUnload is AudioClip clip)
+                clip.loadState = AudioDataLoadState.Unloaded;
         }
 
         /// <summary>Seconds of sound: the data chunk's size over the fmt chunk's byte rate.</summary>

@@ -68,6 +68,7 @@ namespace UnityEngine
             Live.Clear();
             Coroutines.Clear();
             PendingDestroy.Clear();
+            Resources.Clips.Clear();
             Time.deltaTime = 0;
             Application.internetReachability = NetworkReachability.NotReachable;
         }
