@@ -11,6 +11,7 @@ namespace Infra.AudioManager
         private PlayStatus _playStatus;
         
         private List<VolumeMask> _volumeMasks = new List<VolumeMask>();
+        private Dictionary<VolumeMask, IEnumerator> _volumeRoutines = new Dictionary<VolumeMask, IEnumerator>();
         private AudioSource _source;
         private float _curTime;
         
@@ -50,6 +51,9 @@ namespace Infra.AudioManager
         
         public void SafePlay()
         {
+            // Play restarts a sound that is already playing, so its tracked time starts again too.
+            if (_playStatus == PlayStatus.Playing)
+                _curTime = 0;
             _source.Play();
             _playStatus = PlayStatus.Playing;
         }
@@ -77,17 +81,20 @@ namespace Infra.AudioManager
 
         /// <summary>
         /// An existing entry is removed and re-added with the curve start value. An older routine
-        /// for the same mask keeps running and also writes its value.
+        /// for the same mask is stopped, so only the new one writes its value.
         /// </summary>
         public void AddDynamicVolumeMask(VolumeMask volumeMask, AnimationCurve curve, float duration, Action<bool> onEnd = null)
         {
             if (_volumeMasks.Contains(volumeMask))
                 RemoveVolumeMask(volumeMask);
+            if (_volumeRoutines.TryGetValue(volumeMask, out var olderRoutine))
+                StopCoroutine(olderRoutine);
 
             volumeMask.Value = curve.Evaluate(0);
             AddVolumeMask(volumeMask);
             
-            StartCoroutine(VolumeRoutine(volumeMask, curve, duration, onEnd));
+            _volumeRoutines[volumeMask] = VolumeRoutine(volumeMask, curve, duration, onEnd);
+            StartCoroutine(_volumeRoutines[volumeMask]);
         }
 
         private void Awake()
@@ -136,7 +143,7 @@ namespace Infra.AudioManager
                 if (!_volumeMasks.Contains(mult))
                 {
                     onEnd?.Invoke(false);
-                    break;
+                    yield break;
                 }
 
                 mult.Value = curve.Evaluate(time / duration);

@@ -101,5 +101,10 @@ namespace UnityEngine
             if (routine.MoveNext())
                 Host.Coroutines.Add((this, routine));
         }
+
+        public void StopCoroutine(IEnumerator routine)
+        {
+            Host.Coroutines.Remove((this, routine));
+        }
     }
 }
