@@ -28,9 +28,7 @@ namespace Infra.Notification
 
         public override string ToString()
         {
-            // Message has no ToString override here, so this prints its type name rather than its
-            // text.
-            return $"Local notification: {Message}, starting time: { Time:G}";
+            return $"Local notification: {Message.Title}: {Message.Message}, starting time: { Time:G}";
         }
     }
 }
