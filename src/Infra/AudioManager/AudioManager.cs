@@ -156,12 +156,12 @@ namespace Infra.AudioManager
         /// </summary>
         public void ChangeCurrentTime(string soundId, float value)
         {
-            var audiSource = _activeSounds.FirstOrDefault(sound => sound.Info.Id == soundId);
+            var sound = _activeSounds.FirstOrDefault(active => active.Info.Id == soundId);
 
-            if (audiSource == null)
+            if (sound == null)
                 return;
 
-            audiSource.Player.CurrentTime = value;
+            sound.Player.CurrentTime = value;
         }
 
         /// <summary>

@@ -21,7 +21,7 @@ namespace Infra.Notification.Android
                 {
                     Id = DefaultChannelId, 
                     Name = "Default Channel",
-                    Importance = global::Unity.Notifications.Android.Importance.High,
+                    Importance = Importance.High,
                     Description = "Generic notifications"
                 });
             // Received notifications are only logged.
